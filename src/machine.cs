@@ -51,9 +51,7 @@ public class machine : MonoBehaviour
                     
                     Instantiate(canni,new Vector3(randX, 25,randZ),Quaternion.Euler(0,0,0));
                 }
-                // The count is set to 15 rather than the 20 spawned, so the next wave comes after
-                // 6 removals instead of 11.
-                enemyNumber = 15;
+                enemyNumber = 20;
             }
     }
     void SoundPlayer()
