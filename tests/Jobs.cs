@@ -53,9 +53,10 @@ public class Jobs
         Assert.Equal(10, Player.speed);
         Assert.Equal(0.8, Player.stamina, 2);
         Assert.Equal(Player.stamina, Player.staminaBar.fillAmount);
-        Type("", "100 LeftShift");
+        Type("", "24 LeftShift");
+        Assert.Equal(0.9, Player.stamina, 2);
+        Type("76 LeftShift");
         Assert.Equal(5, Player.speed);
-        Assert.True(Player.stamina > 0.99);
         Type("60 LeftShift");
         Assert.Equal(10, Player.speed);
     }
@@ -204,7 +205,9 @@ public class Jobs
         Assert.Equal(count - 1, Machine.enemyNumber);
 
         var hog = Tagged("enemy").Single(o => o.name == "hog");
-        Type("150 Vertical=1");
+        Type("130 Vertical=1");
+        Assert.Equal(0, State(hog));
+        Type("20 Vertical=1");
         Assert.Equal(1, Heard("sound plays: hog"));
         Assert.Equal(1, State(hog));
         float far = Distance(hog);
@@ -239,7 +242,9 @@ public class Jobs
         Type("");
         Assert.True(Machine.day.isPlaying);
         Assert.Equal("sun 2", RenderSettings.skybox.name + " " + RenderSettings.ambientIntensity);
-        Type("750");
+        Type("749");
+        Assert.False(Machine.night.isPlaying);
+        Type("");
         Assert.True(Machine.night.isPlaying && !Machine.day.isPlaying);
         Assert.Equal("moon 1", RenderSettings.skybox.name + " " + RenderSettings.ambientIntensity);
         Type("750");
