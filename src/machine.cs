@@ -51,7 +51,7 @@ public class machine : MonoBehaviour
                     
                     Instantiate(canni,new Vector3(randX, 25,randZ),Quaternion.Euler(0,0,0));
                 }
-                enemyNumber = 20;
+                enemyNumber += 20;
             }
     }
     void SoundPlayer()

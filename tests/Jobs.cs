@@ -230,7 +230,7 @@ public class Jobs
         Assert.Equal(11, Tagged("enemy").Length);
         Shoot(Player.gun5, wave[10].transform.position);
         Type("260");
-        Assert.Equal(20, Machine.enemyNumber);
+        Assert.Equal(29, Machine.enemyNumber);
         Assert.Equal(30, Tagged("enemy").Length);
     }
 
