@@ -16,15 +16,15 @@ public class melee : MonoBehaviour
     void Update()
     {
          if(Input.GetButtonDown("Fire1") && cool)
-            {  Collider[] a = Physics.OverlapSphere(transform.position, radius,LayerMask);  cool = false; Invoke("soğut", cooldown);
-                if(a.Length!=0)
+            {  Collider[] hits = Physics.OverlapSphere(transform.position, radius,LayerMask);  cool = false; Invoke("soğut", cooldown);
+                if(hits.Length!=0)
                 {  
                     // A target is destroyed and drops a coin only on the fourth qualifying swing,
                     // after which the counter resets to 3.
                     if(judge==0){
-                    location = a[0].gameObject.transform.position + new Vector3(0, 2, 0);
+                    location = hits[0].gameObject.transform.position + new Vector3(0, 2, 0);
                         Instantiate(Coin,location,Quaternion.Euler(0,0,0));
-                        Destroy(a[0].gameObject); judge =3;}
+                        Destroy(hits[0].gameObject); judge =3;}
                     else{ judge--;}
                     }
                 
