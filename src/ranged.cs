@@ -6,12 +6,12 @@ public class ranged : MonoBehaviour
     public GameObject bullet;
     public Transform bulletlocate;
     public float cooldown;
-    Animator animation;
+    Animator animator;
     public GameObject muzzle;
     // Start is called before the first frame update
     void Start()
     {
-        animation = GetComponent<Animator>();
+        animator = GetComponent<Animator>();
     }
 
     // Update is called once per frame
@@ -24,16 +24,16 @@ public class ranged : MonoBehaviour
             Instantiate(bullet,bulletlocate.position,bulletlocate.rotation);
             cool = false;
             Invoke("soğut",cooldown );
-            animation.SetBool("fire",true);
+            animator.SetBool("fire",true);
             muzzle.GetComponent<ParticleSystem>().Play();
         }
         // Fire2 toggles aim; the first check keeps a single press from undoing itself.
-        if(Input.GetButtonDown("Fire2") && animation.GetBool("aim"))
+        if(Input.GetButtonDown("Fire2") && animator.GetBool("aim"))
         {
-            animation.SetBool("aim",false);
+            animator.SetBool("aim",false);
         }else if(Input.GetButtonDown("Fire2"))
         {
-            animation.SetBool("aim",true);
+            animator.SetBool("aim",true);
         }
     }
     /// <summary>
@@ -42,6 +42,6 @@ public class ranged : MonoBehaviour
     void soğut()
     {
         cool = true;
-        animation.SetBool("fire",false);
+        animator.SetBool("fire",false);
     }
 }
